@@ -23,7 +23,7 @@ namespace Smarti
             int returnCode = 0;
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            bool bAnother = SmartIController.AnotherInstanceExists();
+            bool bAnother = AnotherInstanceExists();
             if (bAnother == false)
             {
                 SmartIController smartIController = new SmartIController(args);
@@ -36,7 +36,16 @@ namespace Smarti
                         LicenseCheckResultCodes licenseCheckResultCodes = smartIController.checkLicense();
                         if (licenseCheckResultCodes == LicenseCheckResultCodes.SUCCESS)
                         {
-                            Application.Run(new SmartiForm());
+                            //a new user is to be enrolled, or nobody is enrolled yet
+                            if (Properties.Settings.Default.newenroll || Properties.Settings.Default.enrollcount == 0)
+                            {
+                                startup = new Startup();
+                                Application.Run(startup);
+                            }
+                            else
+                            {
+                                Application.Run(new SmartiForm());
+                            }
                         }
                         else
                         {

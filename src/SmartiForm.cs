@@ -4,6 +4,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Diagnostics;
 using SmartiSDK;
+using Smarti.Camera;
+using Smarti.Data;
 using Newtonsoft.Json;
 using System.Configuration;
 using System.Collections.Generic;
@@ -83,7 +85,7 @@ namespace Smarti
 
         private bool dataRemoved = false;
 
-        const string CAMERA_SETTINGS_FILE_NAME = "CameraSettings.json";
+        internal const string CAMERA_SETTINGS_FILE_NAME = "CameraSettings.json";
         const string MONITOR_APPS_SETTINGS_FILE_NAME = "MonitorApps.json";
 
         private Label lblImage;
@@ -552,7 +554,11 @@ namespace Smarti
                 {
                     File.Delete(SmartIController.SETTINGS_FOLDER_PATH + "\\tracker.dat");
                 }
-                Application.Exit();
+                // Mono's Application.Exit closes this form again: exit only where the application is not exiting yet
+                if (e.CloseReason != CloseReason.ApplicationExitCall)
+                {
+                    Application.Exit();
+                }
             }
             catch (Exception exp)
             {
@@ -1084,7 +1090,7 @@ namespace Smarti
         private void close_Click(object sender, EventArgs e)
         {
             closebutton = true;
-            SDK.SaveTrackerMemoryToFile(tracker, TrackerMemoryFile);
+            SDK.SaveTrackerMemoryToFile(tracker, SmartIController.SETTINGS_FOLDER_PATH + "\\" + TrackerMemoryFile);
             SDK.FreeTracker(tracker);
             // free camera, face recognition library
             SDKCam.CloseVideoCamera(cameraHandle);
@@ -1154,7 +1160,7 @@ namespace Smarti
                     {
                         SDK.SetName(tracker, IDs[currIndex], userName);
 
-                        SDK.SaveTrackerMemoryToFile(tracker, TrackerMemoryFile);
+                        SDK.SaveTrackerMemoryToFile(tracker, SmartIController.SETTINGS_FOLDER_PATH + "\\" + TrackerMemoryFile);
 
                         MessageBox.Show("Face enrolment Complete: " + userName);
                         newTracker = false;

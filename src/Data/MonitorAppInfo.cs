@@ -1,0 +1,7 @@
+namespace Smarti.Data
+{
+    public class MonitorAppInfo
+    {
+        public string ExecutableName { get; set; }
+    }
+}
