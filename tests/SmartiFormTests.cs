@@ -6,6 +6,7 @@ using Newtonsoft.Json;
 using Smarti.Camera;
 using SmartiSDK;
 using Xunit;
+using Timer = System.Windows.Forms.Timer;
 
 namespace Smarti.Tests
 {
@@ -110,7 +111,8 @@ namespace Smarti.Tests
                 () => SDKCam.GrabFrame(Get<int>(form, "cameraHandle"), ref imageHandle) != SDK.FSDKE_OK,
                 Do(() => LockUI.lockUI.LockScreen(false)),
                 Do(() => Click(form, "toolStripMenuItemEnable")),
-                () => LockUI.lockUI.Visible);
+                // Enable starts recognition itself: once SmartiForm's timer has ticked, stopping it is for good
+                () => LockUI.lockUI.Visible && !Get<Timer>(form, "timer").Enabled);
         }
 
         [Fact]
