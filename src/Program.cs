@@ -159,14 +159,21 @@ namespace Smarti
             foreach (Process process in processes)
             {
                 //Is SmartI process 
-                if (currentProcess.MainModule != null && process.MainModule != null &&
-                    process.MainModule.FileName == currentProcess.MainModule.FileName)
+                try
                 {
-                    //Other process is running.
-                    if (process.Id != currentProcess.Id)
+                    if (currentProcess.MainModule != null && process.MainModule != null &&
+                        process.MainModule.FileName == currentProcess.MainModule.FileName)
                     {
-                        return true;
+                        //Other process is running.
+                        if (process.Id != currentProcess.Id)
+                        {
+                            return true;
+                        }
                     }
+                }
+                catch (System.ComponentModel.Win32Exception)
+                {
+                    //Its main module can't be read: a process of another user session or bitness, not this user's instance
                 }
             }
 

@@ -31,7 +31,7 @@ namespace Smarti
             {
                 cameraInUse = JsonConvert.DeserializeObject<CameraSettings>(File.ReadAllText(cameraSettingsJsonFile)).CameraName;
             }
-            cmbCamera.SelectedIndex = Math.Max(0, Array.IndexOf(cameraList, cameraInUse));
+            cmbCamera.SelectedIndex = cameraList.Length == 0 ? -1 : Math.Max(0, Array.IndexOf(cameraList, cameraInUse));
         }
 
         private void btnSave_Click(object sender, EventArgs e)

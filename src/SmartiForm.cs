@@ -153,6 +153,7 @@ namespace Smarti
                 {
                     monitorAppsRunning = new List<ProcInfo>();
                     monitorAppsThread = new Thread(LoadMonitorAppsThreadProc);
+                    monitorAppsThread.IsBackground = true;
                     monitorAppsThread.Start();
                 }
             }
@@ -164,7 +165,7 @@ namespace Smarti
             {
                 if (monitorAppsSettings?.MonitoredApps?.Count > 0)
                 {
-                    monitorAppsRunning.Clear();
+                    List<ProcInfo> running = new List<ProcInfo>();
 
                     foreach (MonitorAppInfo appInfo in monitorAppsSettings.MonitoredApps)
                     {
@@ -176,9 +177,11 @@ namespace Smarti
                             pInfo.ExecutableName = appInfo.ExecutableName;
                             pInfo.PID = p.Id;
 
-                            monitorAppsRunning.Add(pInfo);
+                            running.Add(pInfo);
                         }
                     }
+
+                    monitorAppsRunning = running;
                 }
 
                 System.Threading.Thread.Sleep(1000);
@@ -197,7 +200,7 @@ namespace Smarti
 
         public void Log(string message)
         {
-            using (StreamWriter writer = new StreamWriter(filePath))
+            using (StreamWriter writer = new StreamWriter(filePath, true))
             {
                 writer.WriteLine(message);
                 writer.Close();
@@ -257,6 +260,7 @@ namespace Smarti
             }
 
             licenseMonitorThread = new Thread(licenseMonitorProc);
+            licenseMonitorThread.IsBackground = true;
             licenseMonitorThread.Start();
 
             initialzeFaceCaputeAndCamera();
@@ -512,6 +516,7 @@ namespace Smarti
 
                 identify_btn.Visible = true;
 
+                timer.Tick -= new EventHandler(timer_Tick);
                 timer.Tick += new EventHandler(timer_Tick);
                 timer.Interval = 200;
                 timer.Enabled = true;
@@ -680,7 +685,7 @@ namespace Smarti
                                     {
                                         lockScreenTimer.Start();
                                     }
-                                    else if (lockScreen)
+                                    else if (lockScreenTimer == null)
                                     {
                                         LockUI.lockUI.LockScreen(true);
                                     }
@@ -725,7 +730,7 @@ namespace Smarti
                                 {
                                     lockScreenTimer.Start();
                                 }
-                                else if (lockScreen)
+                                else if (lockScreenTimer == null)
                                 {
                                     LockUI.lockUI.LockScreen(true);
                                 }
@@ -799,7 +804,7 @@ namespace Smarti
                                     {
                                         lockScreenTimer.Start();
                                     }
-                                    else if (lockScreen)
+                                    else if (lockScreenTimer == null)
                                     {
                                         LockUI.lockUI.LockScreen(true);
                                     }
@@ -832,11 +837,14 @@ namespace Smarti
 
                         facePosition = null;
                     }
+                    graphics.Dispose();
                     programState = ProgramState.psRecognize;
 
                     if (needClose == false)
                     {
+                        Image shownImage = pictureBox1.Image;
                         pictureBox1.Image = pictureBoxImage;
+                        shownImage?.Dispose();
                     }
 
                     Image = null;
@@ -907,7 +915,7 @@ namespace Smarti
 
         private bool check_name_empty()
         {
-            if (rcvdName == "")
+            if (string.IsNullOrEmpty(rcvdName))
             {
                 return true;
             }
@@ -954,6 +962,8 @@ namespace Smarti
                         SDK.LockID(tracker, ids[0]);
                         SDK.SetName(tracker, ids[0], name);
                         SDK.UnlockID(tracker, ids[0]);
+                        SDK.SaveTrackerMemoryToFile(tracker, SmartIController.SETTINGS_FOLDER_PATH + "\\" + TrackerMemoryFile);
+                        newTracker = false;
 
                         MessageBox.Show(name, "Face enrolment Complete",
                           MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -964,7 +974,7 @@ namespace Smarti
 
                     else
                     {
-                        MessageBox.Show(userName + " face already exists in DB", "Face enrolment unsuccessful",
+                        MessageBox.Show(rcvdName + " face already exists in DB", "Face enrolment unsuccessful",
                           MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
 
@@ -973,7 +983,7 @@ namespace Smarti
                 }
                 else
                 {
-                    MessageBox.Show("No valid face found in the image for user " + userName, "Face image not valid",
+                    MessageBox.Show("No valid face found in the image for user " + rcvdName, "Face image not valid",
                       MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
 

@@ -163,11 +163,14 @@ namespace Smarti.Tests
         }
 
         /// <summary>
-        /// Runs a test in an application domain of its own, for the paths that end in Application.Exit
+        /// Runs a test in an application domain of its own, for the paths that end in Application.Exit, or for an
+        /// App.config of its own
         /// </summary>
-        protected static void Isolated(CrossAppDomainDelegate test)
+        protected static void Isolated(CrossAppDomainDelegate test, string configurationFile = null)
         {
-            AppDomain domain = AppDomain.CreateDomain("isolated", null, AppDomain.CurrentDomain.SetupInformation);
+            AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
+            setup.ConfigurationFile = configurationFile ?? setup.ConfigurationFile;
+            AppDomain domain = AppDomain.CreateDomain("isolated", null, setup);
             try
             {
                 domain.DoCallBack(test);

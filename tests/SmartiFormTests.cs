@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Threading;
@@ -84,6 +85,23 @@ namespace Smarti.Tests
         }
 
         [Fact]
+        public void TheLockWaitsForTheLockingDelay()
+        {
+            string config = Path.Combine(Path.GetTempPath(), "smarti-tests-delay.config");
+            File.WriteAllText(config, "<configuration><appSettings><add key=\"LockingDelayInSeconds\" value=\"2\"/></appSettings></configuration>");
+            Isolated(() =>
+            {
+                SmartiFormTests test = new SmartiFormTests();
+                Write("CameraSettings.json", "{\"CameraName\":\"cam1\"}");
+                SmartiForm form = new SmartiForm();
+                DateTime start = DateTime.MaxValue;
+                // No face is seen: the lock condition comes again and again while the delay runs
+                test.Drive(form, Running(form), () => (start = DateTime.UtcNow) != null, () => LockUI.lockUI.Visible);
+                Assert.True(DateTime.UtcNow - start > TimeSpan.FromSeconds(1.5));
+            }, config);
+        }
+
+        [Fact]
         public void MonitoredAppsThatDoNotRunKeepTheScreenUnlocked()
         {
             Write("CameraSettings.json", "{\"CameraName\":\"cam1\"}");
@@ -164,15 +182,24 @@ namespace Smarti.Tests
             Drive(next, Running(next));
             Assert.Equal("cam2", Get<string>(next, "cameraName"));
             Assert.Equal(100, Get<int>(next, "userNotFoundCounterDelay"));
+
+            // Where no camera is found, the list is empty and nothing is selected
+            Setting noCamera = new Setting();
+            noCamera.setCameraComboList(new string[0]);
+            Assert.Equal(-1, Get<ComboBox>(noCamera, "cmbCamera").SelectedIndex);
         }
 
         [Fact]
         public void AddUserAsksTheNextStartForANewUser() => Isolated(() =>
         {
             new SmartiFormTests();
-            Click(new SmartiForm(), "AddUser");
+            Write("MonitorApps.json", "{\"MonitorOn\":false,\"MonitoredApps\":[]}");
+            SmartiForm form = new SmartiForm();
+            Click(form, "AddUser");
             Properties.Settings.Default.Reload();
             Assert.True(Properties.Settings.Default.newenroll);
+            // The monitor thread, still running after Application.Exit, does not keep the process running
+            Assert.True(Get<Thread>(form, "monitorAppsThread").IsBackground);
         });
     }
 }
