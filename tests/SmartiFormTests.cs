@@ -96,7 +96,7 @@ namespace Smarti.Tests
                 SmartiForm form = new SmartiForm();
                 DateTime start = DateTime.MaxValue;
                 // No face is seen: the lock condition comes again and again while the delay runs
-                test.Drive(form, Running(form), () => (start = DateTime.UtcNow) != null, () => LockUI.lockUI.Visible);
+                test.Drive(form, Running(form), Do(() => start = DateTime.UtcNow), () => LockUI.lockUI.Visible);
                 Assert.True(DateTime.UtcNow - start > TimeSpan.FromSeconds(1.5));
             }, config);
         }
