@@ -85,9 +85,9 @@ namespace Smarti
                 length = info.Length;
             }
             catch (Exception){}
-            int test2 = Properties.Settings.Default.enrollcount;
-            bool test3 = Properties.Settings.Default.newenroll;
-            bool test5 = Properties.Settings.Default.fromsettings;
+            int enrollCount = Properties.Settings.Default.enrollcount;
+            bool newEnroll = Properties.Settings.Default.newenroll;
+            bool fromSettings = Properties.Settings.Default.fromsettings;
             if (length < 20)
             {
                 Properties.Settings.Default.firsttime = false;
@@ -96,12 +96,12 @@ namespace Smarti
                 Properties.Settings.Default.fromsettings = false;
                 Properties.Settings.Default.Save();
             }
-            else if (test3 == true)
+            else if (newEnroll == true)
             {
                 Properties.Settings.Default.fromsettings = false;
                 Properties.Settings.Default.newenroll = false;
                 Properties.Settings.Default.Save();
-            } else if (test5 == true)
+            } else if (fromSettings == true)
             {
                 Properties.Settings.Default.fromsettings = false;
                 Properties.Settings.Default.Save();
@@ -109,7 +109,7 @@ namespace Smarti
             //if both from settings form and new enroll is "false", only then CHECK
             //for more than one instance should work only when the person is not
             //registering for the first time new user
-            if (!test5 && !test3)
+            if (!fromSettings && !newEnroll)
             {
                 if (AnotherInstanceExists())
                 {
@@ -119,7 +119,7 @@ namespace Smarti
             }
 
             //if "new record" needs to be created and in progress
-            if (test3 == true)
+            if (newEnroll == true)
             {
                 if (startup == null)
                 {
@@ -128,7 +128,7 @@ namespace Smarti
                 Application.Run(startup);
             }
             //if selected option is to show and license already found
-            else if (length > 20 && test2 >= 1 && Properties.Settings.Default.firsttime == true)
+            else if (length > 20 && enrollCount >= 1 && Properties.Settings.Default.firsttime == true)
             {
                 if (smartiForm == null)
                 {
