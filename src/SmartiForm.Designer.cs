@@ -77,13 +77,13 @@ namespace Smarti
             this.identify_btn.ForeColor = System.Drawing.Color.White;
             this.identify_btn.Name = "identify_btn";
             this.identify_btn.UseVisualStyleBackColor = false;
-            this.identify_btn.Click += new System.EventHandler(this.save_btn_click);
+            this.identify_btn.Click += new System.EventHandler(this.identify_btn_Click);
             // 
             // Peekaboo
             // 
             resources.ApplyResources(this.Peekaboo, "Peekaboo");
             this.Peekaboo.ContextMenuStrip = this.contextMenuNotifyIcon;
-            this.Peekaboo.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.notifyIcon1_MouseDoubleClick);
+            this.Peekaboo.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.Peekaboo_MouseDoubleClick);
             // 
             // contextMenuNotifyIcon
             // 
@@ -155,7 +155,7 @@ namespace Smarti
             this.settingsbtn.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(195)))), ((int)(((byte)(4)))));
             this.settingsbtn.Name = "settingsbtn";
             this.settingsbtn.UseVisualStyleBackColor = false;
-            this.settingsbtn.Click += new System.EventHandler(this.button2_Click);
+            this.settingsbtn.Click += new System.EventHandler(this.settingsbtn_Click);
             // 
             // label6
             // 
@@ -174,7 +174,7 @@ namespace Smarti
             this.AddUser.ForeColor = System.Drawing.Color.White;
             this.AddUser.Name = "AddUser";
             this.AddUser.UseVisualStyleBackColor = false;
-            this.AddUser.Click += new System.EventHandler(this.button1_Click);
+            this.AddUser.Click += new System.EventHandler(this.AddUser_Click);
             // 
             // pnlCameraFeed
             // 

@@ -593,7 +593,7 @@ namespace Smarti
 
             return profile;
         }
-        private bool f(string currentCamName)
+        private bool isCurrentCamera(string currentCamName)
         {
             return currentCamName == cameraName;
         }
@@ -1068,7 +1068,7 @@ namespace Smarti
             MessageBox.Show("All image files from the folder are loaded in DB !", "Image files load status");
         }
 
-        private void save_btn_click(Object sender, EventArgs e)
+        private void identify_btn_Click(Object sender, EventArgs e)
         {
             hideEnrolPanel();
             if (null != rcvdName && rcvdName.Length > 0)
@@ -1121,7 +1121,7 @@ namespace Smarti
 
         }
 
-        private void Form1_Resize(object sender, EventArgs e)
+        private void SmartiForm_Resize(object sender, EventArgs e)
         {
             HideWindow();
         }
@@ -1134,12 +1134,12 @@ namespace Smarti
             }
         }
 
-        private void notifyIcon1_MouseDoubleClick(object sender, MouseEventArgs e)
+        private void Peekaboo_MouseDoubleClick(object sender, MouseEventArgs e)
         {
 
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void settingsbtn_Click(object sender, EventArgs e)
         {
             closeCamera();
             Thread.Sleep(1000);
@@ -1210,7 +1210,7 @@ namespace Smarti
             Console.WriteLine("Total milli second is " + delayTime);
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void AddUser_Click(object sender, EventArgs e)
         {
             closebutton = true;
 
