@@ -490,7 +490,7 @@ namespace Smarti
                     {
 
                         String myDirName = Path.GetDirectoryName(Application.ExecutablePath);
-                        FileInfo fileInfo = new FileInfo(SmartIController.SETTINGS_FOLDER_PATH + "\\tracker.dat");
+                        FileInfo fileInfo = new FileInfo(SmartIController.SETTINGS_FOLDER_PATH + "\\" + TrackerMemoryFile);
                         if (fileInfo.Length < 8)
                         {
                             newTracker = true;
@@ -557,7 +557,7 @@ namespace Smarti
                 }
                 if (newTracker)
                 {
-                    File.Delete(SmartIController.SETTINGS_FOLDER_PATH + "\\tracker.dat");
+                    File.Delete(SmartIController.SETTINGS_FOLDER_PATH + "\\" + TrackerMemoryFile);
                 }
                 // Mono's Application.Exit closes this form again: exit only where the application is not exiting yet
                 if (e.CloseReason != CloseReason.ApplicationExitCall)
@@ -1092,7 +1092,7 @@ namespace Smarti
             closebutton = true;
             if (newTracker)
             {
-                File.Delete(SmartIController.SETTINGS_FOLDER_PATH + "\\tracker.dat");
+                File.Delete(SmartIController.SETTINGS_FOLDER_PATH + "\\" + TrackerMemoryFile);
             }
             Application.Exit();
         }
@@ -1109,7 +1109,7 @@ namespace Smarti
             dataRemoved = true;
 
             String dirName = Path.GetDirectoryName(Application.ExecutablePath);
-            File.Delete(SmartIController.SETTINGS_FOLDER_PATH + "\\tracker.dat");
+            File.Delete(SmartIController.SETTINGS_FOLDER_PATH + "\\" + TrackerMemoryFile);
             closebutton = true;
             Smarti.Properties.Settings.Default.firsttime = false;
             Smarti.Properties.Settings.Default.enrollcount = 0;
