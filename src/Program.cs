@@ -73,8 +73,6 @@ namespace Smarti
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            string appStartupPath;
-            appStartupPath = System.AppDomain.CurrentDomain.BaseDirectory;
 
             string fileName = "tracker.dat";
             string totalPath = SmartIController.SETTINGS_FOLDER_PATH + "\\" + fileName;

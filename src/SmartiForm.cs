@@ -407,8 +407,6 @@ namespace Smarti
                         return;
                     }
 
-                    FileInfo appExeInfo = new FileInfo(Application.ExecutablePath);
-
                     string cameraSettingsJsonFile = SmartIController.SETTINGS_FOLDER_PATH + Path.DirectorySeparatorChar + CAMERA_SETTINGS_FILE_NAME;
                     bool cameraSettingsJsonFileRead = false;
 
@@ -476,9 +474,7 @@ namespace Smarti
                     return;
                 }
                 newTracker = false;
-                String dirName = Path.GetDirectoryName(Application.ExecutablePath);
-                String subDir = SmartIController.SETTINGS_FOLDER_PATH;
-                if (SDK.FSDKE_OK != SDK.LoadTrackerMemoryFromFile(ref tracker, subDir + "\\" + TrackerMemoryFile))
+                if (SDK.FSDKE_OK != SDK.LoadTrackerMemoryFromFile(ref tracker, SmartIController.SETTINGS_FOLDER_PATH + "\\" + TrackerMemoryFile))
                 {
                     MessageBox.Show("No user(s) enrolled!",
                       "SmartI", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -488,8 +484,6 @@ namespace Smarti
                 {
                     try
                     {
-
-                        String myDirName = Path.GetDirectoryName(Application.ExecutablePath);
                         FileInfo fileInfo = new FileInfo(SmartIController.SETTINGS_FOLDER_PATH + "\\" + TrackerMemoryFile);
                         if (fileInfo.Length < 8)
                         {
@@ -614,10 +608,7 @@ namespace Smarti
                     return;
                 }
 
-                String dirName = Path.GetDirectoryName(Application.ExecutablePath);
-                String subDir = SmartIController.SETTINGS_FOLDER_PATH;
-
-                if (SDK.FSDKE_OK != SDK.LoadTrackerMemoryFromFile(ref tracker, subDir + "\\" + TrackerMemoryFile))
+                if (SDK.FSDKE_OK != SDK.LoadTrackerMemoryFromFile(ref tracker, SmartIController.SETTINGS_FOLDER_PATH + "\\" + TrackerMemoryFile))
                 {
                     SDK.CreateTracker(ref tracker);
                     newTracker = true;
@@ -761,7 +752,6 @@ namespace Smarti
                         //Check the names of the person detected
                         String names;
                         SDK.GetAllNames(tracker, IDs[i], out names, 2048);
-                        String userName = getLoggedInUser();
                         if (enrolmentOn == false)
                         {
                             if (names.Length > 0)
@@ -1108,7 +1098,6 @@ namespace Smarti
 
             dataRemoved = true;
 
-            String dirName = Path.GetDirectoryName(Application.ExecutablePath);
             File.Delete(SmartIController.SETTINGS_FOLDER_PATH + "\\" + TrackerMemoryFile);
             closebutton = true;
             Smarti.Properties.Settings.Default.firsttime = false;
@@ -1154,12 +1143,6 @@ namespace Smarti
         {
             if (userNotFoundCounter > 0)
             {
-                Pen pen = Pens.LightGreen;
-                if (mouseX >= left && mouseX <= left + w
-                    && mouseY >= top && mouseY <= top + w)
-                {
-                    pen = Pens.Blue;
-                }
                 if (userName == null || userName.Length <= 0)
                 {
                     MessageBox.Show("Setting Name null");
