@@ -418,7 +418,7 @@ namespace Smarti
                         cameraName = cameraSettings.CameraName;
 
                         // Check if a camera with this name is present in the current list of connected cameras
-                        if (Program.CameraList.Any(currentCamName => currentCamName == cameraName))
+                        if (Program.CameraList.Any(isCurrentCamera))
                         {
                             cameraSettingsJsonFileRead = true;
                         }
